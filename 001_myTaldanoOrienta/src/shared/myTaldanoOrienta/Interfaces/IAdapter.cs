@@ -1,0 +1,7 @@
+namespace myTaldanoOrienta.Interfaces
+{
+   public interface IAdapter<T>
+   {
+      T GetAdaptedObject();
+   }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace myTaldanoOrienta.Interfaces
+{
+   public interface INativeTrackingRequest
+   {
+      Task<bool> RequestTrackingPermissionAsync();
+   }
+}

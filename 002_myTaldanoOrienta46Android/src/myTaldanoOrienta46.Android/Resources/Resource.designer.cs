@@ -1,0 +1,52 @@
+#pragma warning disable 1591
+
+namespace myTaldanoOrienta.Droid {
+	
+	
+	/// <summary>
+	///  Fornisce l'accesso a tutte le risorse.
+	/// </summary>
+	public partial class Resource {
+		
+		public partial class Styleable {
+			
+			static Styleable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Styleable() {
+			}
+		}
+		
+		public class Xml {
+			// aapt resource value: 2131820544
+			public const int image_share_filepaths = 2131820544;
+			
+			// aapt resource value: 2131820545
+			public const int standalone_badge = 2131820545;
+			
+			// aapt resource value: 2131820546
+			public const int standalone_badge_gravity_bottom_end = 2131820546;
+			
+			// aapt resource value: 2131820547
+			public const int standalone_badge_gravity_bottom_start = 2131820547;
+			
+			// aapt resource value: 2131820548
+			public const int standalone_badge_gravity_top_start = 2131820548;
+			
+			// aapt resource value: 2131820549
+			public const int standalone_badge_offset = 2131820549;
+			
+			// aapt resource value: 2131820550
+			public const int xamarin_essentials_fileprovider_file_paths = 2131820550;
+			
+			static Xml() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Xml() {
+			}
+		}
+	}
+}
+#pragma warning restore 1591
