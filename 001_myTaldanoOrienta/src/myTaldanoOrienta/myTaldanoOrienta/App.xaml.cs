@@ -17,6 +17,9 @@ using Plugin.GoogleAnalytics;
 using Plugin.DeviceOrientation;
 
 using myTaldanoOrienta.Interfaces;
+using myTaldanoOrienta.Managers;
+using myTaldanoOrienta.ViewModels;
+using myTaldanoOrienta.Views;
 using myTaldanoOrienta.Utilities.Wrappers.ServerWrappers;
 
 using Sharpnado.Shades;
@@ -63,6 +66,21 @@ namespace myTaldanoOrienta
             await NavigationService?.NavigateAsync("NavigationPage/LoadingPage");
             await (DependencyService.Get<INativeTrackingRequest>()?.RequestTrackingPermissionAsync());
             await LoadUrls();
+        }
+
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterSingleton<ILocalDataManager, LocalDataManager>();
+            containerRegistry.RegisterSingleton<IServerDataManager, ServerDataManager>();
+
+            containerRegistry.RegisterForNavigation<NavigationPage>();
+            containerRegistry.RegisterForNavigation<LoadingPage, LoadingPageViewModel>();
+            containerRegistry.RegisterForNavigation<MenuPage, MenuPageViewModel>();
+            containerRegistry.RegisterForNavigation<HomePage, HomePageViewModel>();
+            containerRegistry.RegisterForNavigation<NewsPage, NewsPageViewModel>();
+            containerRegistry.RegisterForNavigation<DetailedNewsPage, DetailedNewsPageViewModel>();
+            containerRegistry.RegisterForNavigation<StudiesPage, StudiesPageViewModel>();
+            containerRegistry.RegisterForNavigation<WebViewPage, WebViewPageViewModel>();
         }
         #endregion
 

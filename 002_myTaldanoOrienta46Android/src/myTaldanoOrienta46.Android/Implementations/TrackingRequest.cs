@@ -1,5 +1,8 @@
 using myTaldanoOrienta.Interfaces;
 using System.Threading.Tasks;
+using Xamarin.Forms;
+
+[assembly: Dependency(typeof(myTaldanoOrienta.Droid.Implementations.TrackingRequest))]
 
 namespace myTaldanoOrienta.Droid.Implementations
 {
