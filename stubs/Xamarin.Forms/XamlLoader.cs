@@ -70,7 +70,9 @@ namespace Xamarin.Forms.Xaml
             if (xaml.Attribute(X + "Name") is XAttribute name)
                 _names[name.Value] = target;
             foreach (var attribute in xaml.Attributes().Where(a => !a.IsNamespaceDeclaration && a.Name.Namespace != X))
-                Set(target, attribute.Name.LocalName, attribute.Value, xaml);
+                Set(target, attribute.Name.Namespace == XNamespace.None
+                    ? attribute.Name.LocalName
+                    : xaml.GetPrefixOfNamespace(attribute.Name.Namespace) + ":" + attribute.Name.LocalName, attribute.Value, xaml);
             foreach (var child in xaml.Elements())
             {
                 var dot = child.Name.LocalName.IndexOf('.');

@@ -26,7 +26,7 @@ namespace myTaldanoOrienta.Managers
         {
             var response = await this.MakeRequestAsync<IDictionary<String, String>>(
                 method: HttpMethod.Get,
-                url: "https://orientation.example/configurazione/webviews_default_urls.json",
+                url: AppStrings.JSON_URL,
                 content: null);
 
             return response.IsSuccessful
@@ -41,7 +41,7 @@ namespace myTaldanoOrienta.Managers
         {
             var response = await this.MakeRequestAsync<NewsAdapter>(
                 method: HttpMethod.Get,
-                url: $"https://orientation.example/wp-json/wp/v2/posts/{id}/?_embed",
+                url: AppStrings.NEWS_URL + "/" + id + "/?" + AppStrings.EMBED,
                 content: null);
 
             return response.IsSuccessful
@@ -55,7 +55,7 @@ namespace myTaldanoOrienta.Managers
         {
             var response = await this.MakeRequestAsync<IList<NewsAdapter>>(
                 method: HttpMethod.Get,
-                url: "https://orientation.example/wp-json/wp/v2/posts?_embed&per_page=100",
+                url: AppStrings.NEWS_URL + "?" + AppStrings.EMBED + "&per_page=100",
                 content: null);
 
             if (response.IsSuccessful)
