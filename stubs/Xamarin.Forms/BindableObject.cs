@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -163,8 +164,8 @@ namespace Xamarin.Forms
 
             public void Apply()
             {
-                Unsubscribe();
                 object value = _binding.Source ?? _target.BindingContext;
+                var sources = new List<INotifyPropertyChanged>();
                 _leafProperty = null;
                 foreach (var part in string.IsNullOrEmpty(_binding.Path) ? Array.Empty<string>() : _binding.Path.Split('.'))
                 {
@@ -173,20 +174,12 @@ namespace Xamarin.Forms
                     var property = value.GetType().GetProperty(part);
                     if (property == null)
                         return;
-                    if (value is INotifyPropertyChanged source)
-                    {
-                        PropertyChangedEventHandler handler = (s, e) =>
-                        {
-                            if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == part)
-                                Apply();
-                        };
-                        source.PropertyChanged += handler;
-                        _subscriptions.Add((source, handler));
-                    }
+                    sources.Add(value as INotifyPropertyChanged);
                     _leaf = value;
                     _leafProperty = property;
                     value = property.GetValue(value);
                 }
+                Follow(sources);
                 if (value == null)
                     value = _property.DefaultValue;
                 else if (_binding.Converter != null)
@@ -202,6 +195,27 @@ namespace Xamarin.Forms
                 }
             }
 
+            /// <summary>Listens to each source along the path for its part's changes; kept while the sources stay.</summary>
+            void Follow(List<INotifyPropertyChanged> sources)
+            {
+                if (sources.SequenceEqual(_subscriptions.Select(s => s.Source)))
+                    return;
+                Unsubscribe();
+                var parts = _binding.Path.Split('.');
+                for (var i = 0; i < sources.Count; i++)
+                {
+                    var part = parts[i];
+                    PropertyChangedEventHandler handler = (s, e) =>
+                    {
+                        if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == part)
+                            Apply();
+                    };
+                    if (sources[i] != null)
+                        sources[i].PropertyChanged += handler;
+                    _subscriptions.Add((sources[i], handler));
+                }
+            }
+
             public void WriteBack(object value)
             {
                 if (_binding.Mode == BindingMode.TwoWay && _leafProperty?.CanWrite == true)
@@ -211,7 +225,8 @@ namespace Xamarin.Forms
             public void Unsubscribe()
             {
                 foreach (var (source, handler) in _subscriptions)
-                    source.PropertyChanged -= handler;
+                    if (source != null)
+                        source.PropertyChanged -= handler;
                 _subscriptions.Clear();
             }
         }
