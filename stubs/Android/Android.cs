@@ -159,13 +159,9 @@ namespace Android.OS
 
         public override void Post(SendOrPostCallback d, object state) => _queue.Add((d, state));
 
-        public override void Send(SendOrPostCallback d, object state) => d(state);
-
         public override void OperationStarted() => Interlocked.Increment(ref _operations);
 
         public override void OperationCompleted() => Interlocked.Decrement(ref _operations);
-
-        public override SynchronizationContext CreateCopy() => this;
 
         /// <summary>Runs work on the calling thread as the main thread.</summary>
         public void Run(Action work)

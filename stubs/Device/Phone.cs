@@ -23,13 +23,11 @@ namespace Device
     {
         static readonly Assembly App = Assembly.Load("myTaldanoOrienta46.Android");
         readonly List<string> _happened = new List<string>();
-        readonly TimeSpan _timeout;
         Activity _activity;
         AlertArguments _alert;
 
-        public Phone(TimeSpan? timeout = null)
+        public Phone()
         {
-            _timeout = timeout ?? TimeSpan.FromSeconds(30);
             Log.Listeners.Clear();
             Log.Listeners.Add(this);
             AlertArguments.Handler = alert => _alert = alert;
@@ -51,7 +49,7 @@ namespace Device
         /// <summary>Lets the app finish its work: the screen once it has settled.</summary>
         public string Settle()
         {
-            Looper.MainLooper.Loop(() => _alert != null, _timeout);
+            Looper.MainLooper.Loop(() => _alert != null, TimeSpan.FromSeconds(30));
             return Screen();
         }
 

@@ -113,7 +113,7 @@ namespace Plugin.GoogleAnalytics
 
 namespace Plugin.DeviceOrientation.Abstractions
 {
-    public enum DeviceOrientations { Undefined, Landscape, Portrait }
+    public enum DeviceOrientations { Portrait }
 
     public interface IDeviceOrientation
     {

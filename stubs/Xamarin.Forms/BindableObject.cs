@@ -15,7 +15,7 @@ namespace Xamarin.Forms
         object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
     }
 
-    public enum BindingMode { Default, TwoWay, OneWay }
+    public enum BindingMode { Default, TwoWay }
 
     public abstract class BindingBase
     {

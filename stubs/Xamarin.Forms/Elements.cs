@@ -46,6 +46,8 @@ namespace Xamarin.Forms
                 child.SetInheritedBindingContext(BindingContext);
         }
 
+        internal static IEnumerable<Element> Only(Element child) => child == null ? Enumerable.Empty<Element>() : new[] { child };
+
         internal T Adopt<T>(T child) where T : Element
         {
             if (child != null)
@@ -98,7 +100,7 @@ namespace Xamarin.Forms
 
         public Color BackgroundColor { get; set; }
         public double Opacity { get; set; } = 1;
-        public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
+        public ResourceDictionary Resources { get; } = new ResourceDictionary();
         public IList<Behavior> Behaviors { get; }
 
         public Style Style
@@ -155,7 +157,6 @@ namespace Xamarin.Forms
     [ContentProperty(nameof(Setters))]
     public sealed class Style
     {
-        public Type TargetType { get; set; }
         public IList<Setter> Setters { get; } = new List<Setter>();
     }
 
@@ -186,7 +187,7 @@ namespace Xamarin.Forms
     }
 
     [Flags]
-    public enum AbsoluteLayoutFlags { None = 0, PositionProportional = 3, All = 15 }
+    public enum AbsoluteLayoutFlags { PositionProportional = 3, All = 15 }
 
     public static class AbsoluteLayoutExtensions
     {
@@ -206,7 +207,7 @@ namespace Xamarin.Forms
             set => _content = Adopt(value);
         }
 
-        public override IEnumerable<Element> LogicalChildren => _content == null ? base.LogicalChildren : new[] { _content };
+        public override IEnumerable<Element> LogicalChildren => Only(_content);
     }
 
     public class Frame : ContentView { }
@@ -294,21 +295,14 @@ namespace Xamarin.Forms
             set => _view = Adopt(value);
         }
 
-        public override IEnumerable<Element> LogicalChildren => _view == null ? base.LogicalChildren : new[] { _view };
+        public override IEnumerable<Element> LogicalChildren => Only(_view);
     }
 
     public sealed class ItemTappedEventArgs : EventArgs
     {
-        public ItemTappedEventArgs(object group, object item, int itemIndex)
-        {
-            Group = group;
-            Item = item;
-            ItemIndex = itemIndex;
-        }
+        public ItemTappedEventArgs(object item) => Item = item;
 
-        public object Group { get; }
         public object Item { get; }
-        public int ItemIndex { get; }
     }
 
     public class ListView : View
@@ -342,7 +336,7 @@ namespace Xamarin.Forms
 
         /// <summary>The platform's report that the user tapped a row.</summary>
         public void NotifyRowTapped(Cell cell) =>
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, cell.BindingContext, _cells.IndexOf(cell)));
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(cell.BindingContext));
 
         void MakeCells()
         {

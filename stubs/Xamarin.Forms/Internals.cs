@@ -98,7 +98,7 @@ namespace Xamarin.Forms.PlatformConfiguration.WindowsSpecific
 
 namespace Xamarin.Forms.Xaml
 {
-    public enum XamlCompilationOptions { Skip = 1, Compile = 2 }
+    public enum XamlCompilationOptions { Compile = 2 }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly)]
     public sealed class XamlCompilationAttribute : Attribute

@@ -16,7 +16,7 @@ namespace Xamarin.Forms
 
         public static Application Current { get; set; }
 
-        public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
+        public ResourceDictionary Resources { get; } = new ResourceDictionary();
 
         public Page MainPage
         {
@@ -90,7 +90,7 @@ namespace Xamarin.Forms
             set => _content = Adopt(value);
         }
 
-        public override IEnumerable<Element> LogicalChildren => _content == null ? base.LogicalChildren : new[] { _content };
+        public override IEnumerable<Element> LogicalChildren => Only(_content);
     }
 
     public sealed class NavigationEventArgs : EventArgs
@@ -165,7 +165,7 @@ namespace Xamarin.Forms
             }
         }
 
-        public override IEnumerable<Element> LogicalChildren => new[] { _flyout, _detail }.Where(page => page != null);
+        public override IEnumerable<Element> LogicalChildren => Only(_flyout).Concat(Only(_detail));
 
         protected override bool OnBackButtonPressed()
         {

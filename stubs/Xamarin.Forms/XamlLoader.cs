@@ -16,7 +16,6 @@ namespace Xamarin.Forms.Xaml
     public interface IProvideValueTarget
     {
         object TargetObject { get; }
-        object TargetProperty { get; }
     }
 
     sealed class XamlLoader : IServiceProvider
@@ -142,7 +141,7 @@ namespace Xamarin.Forms.Xaml
             var valueElement = xaml.Elements().FirstOrDefault();
             var value = valueElement != null
                 ? Create(valueElement.Elements().Single())
-                : Parse((string)xaml.Attribute("Value"), xaml, null, property);
+                : Parse((string)xaml.Attribute("Value"), xaml, null);
             return new Setter { Property = property, Value = value };
         }
 
@@ -156,7 +155,7 @@ namespace Xamarin.Forms.Xaml
                 return;
             }
             var bindable = FindProperty(type, name, xaml);
-            var value = Parse(text, xaml, target, bindable);
+            var value = Parse(text, xaml, target);
             if (bindable != null && target is BindableObject bindableObject)
             {
                 bindableObject.Assign(bindable, value);
@@ -165,9 +164,7 @@ namespace Xamarin.Forms.Xaml
             var property = type.GetProperty(name);
             if (property?.CanWrite != true || value is BindingBase)
                 return; // an attribute that only drawing reads
-            property.SetValue(target, property.PropertyType == typeof(Type)
-                ? ResolveTypeName((string)value, xaml)
-                : BindableObject.ConvertTo(value, property.PropertyType));
+            property.SetValue(target, BindableObject.ConvertTo(value, property.PropertyType));
         }
 
         /// <summary>The BindableProperty for a name: Owner.Name (attached) or the type's own.</summary>
@@ -189,14 +186,12 @@ namespace Xamarin.Forms.Xaml
         #region Markup extensions
 
         object _target;
-        object _targetProperty;
 
-        object Parse(string text, XElement xaml, object target, object property)
+        object Parse(string text, XElement xaml, object target)
         {
             if (text == null || !text.StartsWith("{"))
                 return text;
             _target = target;
-            _targetProperty = property;
             var position = 0;
             return ParseExtension(text, ref position, xaml);
         }
@@ -296,18 +291,13 @@ namespace Xamarin.Forms.Xaml
         }
 
         object IServiceProvider.GetService(Type serviceType) =>
-            serviceType == typeof(IProvideValueTarget) ? new ValueTarget(_target, _targetProperty) : null;
+            serviceType == typeof(IProvideValueTarget) ? new ValueTarget(_target) : null;
 
         sealed class ValueTarget : IProvideValueTarget
         {
-            public ValueTarget(object targetObject, object targetProperty)
-            {
-                TargetObject = targetObject;
-                TargetProperty = targetProperty;
-            }
+            public ValueTarget(object targetObject) => TargetObject = targetObject;
 
             public object TargetObject { get; }
-            public object TargetProperty { get; }
         }
 
         #endregion
