@@ -97,17 +97,13 @@ namespace WordPress
                 return post;
             var embedded = new JsonObject();
             if (stored["thumbnail"] != null)
-                embedded["wp:featuredmedia"] = new JsonArray(new JsonObject
-                {
-                    ["media_details"] = new JsonObject
-                    {
-                        ["sizes"] = new JsonObject
-                        {
-                            ["thumbnail"] = new JsonObject { ["source_url"] = (string)stored["thumbnail"] },
-                            ["medium"] = new JsonObject { ["source_url"] = (string)stored["medium"] }
-                        }
-                    }
-                });
+            {
+                // A small upload has no medium size.
+                var sizes = new JsonObject { ["thumbnail"] = new JsonObject { ["source_url"] = (string)stored["thumbnail"] } };
+                if (stored["medium"] != null)
+                    sizes["medium"] = new JsonObject { ["source_url"] = (string)stored["medium"] };
+                embedded["wp:featuredmedia"] = new JsonArray(new JsonObject { ["media_details"] = new JsonObject { ["sizes"] = sizes } });
+            }
             post["_embedded"] = embedded;
             return post;
         }

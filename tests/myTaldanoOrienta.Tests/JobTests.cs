@@ -60,7 +60,8 @@ namespace myTaldanoOrienta.Tests
             var news = Do("tap Ultime news");
             var first = news.IndexOf("- [https://www.campus-portal.example/uploads/lezioni-150x150.jpg] | Lezioni aperte all’Ateneo | Le lezioni sono aperte & gratuite. |");
             var second = news.IndexOf("- Calendario dei test | Le date dei test di ingresso. |");
-            Assert.True(first > 0 && second > first, news);
+            var smallImage = news.IndexOf("- [https://www.campus-portal.example/uploads/aule-150x150.jpg] | Aule studio | Orari delle aule studio. |");
+            Assert.True(first > 0 && second > first && smallImage > second, news);
         }
 
         [Fact]

@@ -3,11 +3,14 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Android.OS;
+using myTaldanoOrienta.Abstractions;
+using myTaldanoOrienta.Enumerations;
 using myTaldanoOrienta.Utilities;
 using myTaldanoOrienta.Utilities.JsonAdapters;
 using myTaldanoOrienta.Utilities.Wrappers.ServerWrappers;
 using myTaldanoOrienta.ViewModels;
 using Newtonsoft.Json;
+using Prism.Navigation;
 using Xunit;
 
 namespace myTaldanoOrienta.Tests
@@ -50,6 +53,39 @@ namespace myTaldanoOrienta.Tests
             var error = await Read(HttpStatusCode.InternalServerError, "");
             Assert.False(error.IsSuccessful);
             Assert.Equal(HttpStatusCode.InternalServerError, error.Status.HttpStatus);
+        }
+
+        sealed class Navigation : INavigationService
+        {
+            public readonly List<string> Paths = new List<string>();
+
+            public Task<INavigationResult> NavigateAsync(string name) => NavigateAsync(name, null);
+
+            public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters)
+            {
+                Paths.Add(name);
+                return Task.FromResult<INavigationResult>(null);
+            }
+
+            public Task<INavigationResult> GoBackAsync() => NavigateAsync("back");
+        }
+
+        sealed class NoDialogViewModel : ViewModelBase
+        {
+            public NoDialogViewModel(INavigationService navigationService) : base(navigationService) { }
+
+            public Task<string> Request(System.Func<Task<ServerResponse<string>>> request) => MakeRequestAsync(request);
+        }
+
+        [Fact]
+        public async Task FailedRequest_WithoutDialogService_GoesHome()
+        {
+            var navigation = new Navigation();
+            var viewModel = new NoDialogViewModel(navigation);
+            Assert.Null(await viewModel.Request(() => Task.FromResult(new ServerResponse<string>(ResponseException.NoInternet))));
+            Assert.Null(await viewModel.Request(() => Task.FromResult(new ServerResponse<string>(HttpStatusCode.InternalServerError))));
+            Assert.Null(await viewModel.Request(() => throw new HttpRequestException()));
+            Assert.Equal(new[] { "/MenuPage/NavigationPage/HomePage", "/MenuPage/NavigationPage/HomePage", "/MenuPage/NavigationPage/HomePage" }, navigation.Paths);
         }
     }
 

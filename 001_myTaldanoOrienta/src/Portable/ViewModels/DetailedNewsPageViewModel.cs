@@ -91,9 +91,9 @@ namespace myTaldanoOrienta.ViewModels
         protected override async Task<bool> HandleException(ResponseException exception)
         {
             if (exception == ResponseException.NoInternet)
-                return await DialogService?.DisplayAlertAsync(AppResources.ERROR, $"{AppResources.ERROR_INTERNET_TEXT}\n{AppResources.TRY_AGAIN}", AppResources.YES, AppResources.NO);
+                return await (DialogService?.DisplayAlertAsync(AppResources.ERROR, $"{AppResources.ERROR_INTERNET_TEXT}\n{AppResources.TRY_AGAIN}", AppResources.YES, AppResources.NO) ?? Task.FromResult(false));
             else
-                return await DialogService?.DisplayAlertAsync(AppResources.ERROR, $"{AppResources.ERROR_GENERIC_TEXT}\n{AppResources.TRY_AGAIN}", AppResources.YES, AppResources.NO);
+                return await (DialogService?.DisplayAlertAsync(AppResources.ERROR, $"{AppResources.ERROR_GENERIC_TEXT}\n{AppResources.TRY_AGAIN}", AppResources.YES, AppResources.NO) ?? Task.FromResult(false));
         }
 
         protected override async Task<T> MakeRequestAsync<T>(Func<Task<ServerResponse<T>>> request)

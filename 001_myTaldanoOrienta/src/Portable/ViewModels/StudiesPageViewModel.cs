@@ -31,8 +31,9 @@ namespace myTaldanoOrienta.ViewModels
 
                     IsBusy = true;
 
-                    if (!App.WebViewUrls.TryGetValue(key, out var url) || string.IsNullOrWhiteSpace(url))
-                        App.DefaultWebViewUrls.TryGetValue(key, out url);
+                    string url = null;
+                    if (App.WebViewUrls?.TryGetValue(key, out url) != true || string.IsNullOrWhiteSpace(url))
+                        App.DefaultWebViewUrls?.TryGetValue(key, out url);
 
                     if (string.IsNullOrWhiteSpace(url))
                     {

@@ -99,19 +99,19 @@ namespace myTaldanoOrienta.Abstractions
       {
          if (status == HttpStatusCode.NotFound)
          {
-            await DialogService?.DisplayAlertAsync(
+            await (DialogService?.DisplayAlertAsync(
                AppResources.ERROR,
                AppResources.ERROR_GENERIC_TEXT,
-               AppResources.OK);
+               AppResources.OK) ?? Task.CompletedTask);
             
             return false;
          }
 
-         return await DialogService?.DisplayAlertAsync(
+         return await (DialogService?.DisplayAlertAsync(
             AppResources.ERROR,
             AppResources.ERROR_GENERIC_TEXT + "\n" + AppResources.TRY_AGAIN,
             AppResources.YES, 
-            AppResources.NO);
+            AppResources.NO) ?? Task.FromResult(false));
       }
 
       /// <summary>
@@ -123,18 +123,18 @@ namespace myTaldanoOrienta.Abstractions
       {
          if (exception == ResponseException.NoInternet)
          {
-            return await DialogService?.DisplayAlertAsync(
+            return await (DialogService?.DisplayAlertAsync(
                AppResources.ERROR,
                AppResources.ERROR_INTERNET_TEXT + "\n" + AppResources.TRY_AGAIN,
                AppResources.YES,
-               AppResources.NO);
+               AppResources.NO) ?? Task.FromResult(false));
          }
          
-         return await DialogService?.DisplayAlertAsync(
+         return await (DialogService?.DisplayAlertAsync(
             AppResources.ERROR,
             AppResources.ERROR_GENERIC_TEXT + "\n" + AppResources.TRY_AGAIN,
             AppResources.YES,
-            AppResources.NO);
+            AppResources.NO) ?? Task.FromResult(false));
       }
 
       /// <summary>
@@ -186,10 +186,10 @@ namespace myTaldanoOrienta.Abstractions
          }
          catch (Exception)
          {
-            await DialogService?.DisplayAlertAsync(
+            await (DialogService?.DisplayAlertAsync(
                AppResources.ERROR,
                AppResources.ERROR_GENERIC_TEXT,
-               AppResources.OK);
+               AppResources.OK) ?? Task.CompletedTask);
 
             if (CanGoBack)
             {

@@ -79,11 +79,11 @@ namespace myTaldanoOrienta.Utilities.JsonAdapters
             }
 
             var thumbnails = Embedded.WpFeaturedmedia.FirstOrDefault()?.MediaDetails?.Sizes != null
-                ? Embedded.WpFeaturedmedia.FirstOrDefault().MediaDetails.Sizes["thumbnail"].SourceUrl
+                ? Embedded.WpFeaturedmedia.FirstOrDefault().MediaDetails.Sizes.GetValueOrDefault("thumbnail")?.SourceUrl ?? String.Empty
                 : String.Empty;
 
             var mediums = Embedded.WpFeaturedmedia.FirstOrDefault()?.MediaDetails?.Sizes != null
-                ? Embedded.WpFeaturedmedia.FirstOrDefault().MediaDetails.Sizes["medium"].SourceUrl
+                ? Embedded.WpFeaturedmedia.FirstOrDefault().MediaDetails.Sizes.GetValueOrDefault("medium")?.SourceUrl ?? String.Empty
                 : String.Empty;
 
             return new News()
