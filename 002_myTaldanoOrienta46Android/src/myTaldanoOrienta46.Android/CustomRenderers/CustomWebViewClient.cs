@@ -37,8 +37,8 @@ namespace myTaldanoOrienta.Droid.CustomRenderers
             {
                 try
                 {
-                    Xamarin.Essentials.Launcher.TryOpenAsync(request.Url.ToString());
-                    return true;
+                    return Xamarin.Essentials.Launcher.TryOpenAsync(request.Url.ToString()).GetAwaiter().GetResult()
+                        || base.ShouldOverrideUrlLoading(view, request);
                 }
                 catch (System.Exception)
                 {
