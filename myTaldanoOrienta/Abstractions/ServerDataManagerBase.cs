@@ -32,7 +32,7 @@ namespace myTaldanoOrienta.Abstractions
          try
          {
             using var response = await GetResponseAsync(method, url, content);
-            return await ServerResponse.FromHttpResponseMessageAsync(response); ;
+            return await ServerResponse.FromHttpResponseMessageAsync(response);
          }
          catch (HttpRequestException)
          {

@@ -18,7 +18,7 @@ namespace myTaldanoOrienta.Controls
       #pragma warning disable CA1801 // Review unused parameters
       protected void MenuIcon_Tapped(object sender, EventArgs e)
       {
-         if (Parent is not null && Parent.Parent as FlyoutPage is FlyoutPage flyoutPage)
+         if (Parent?.Parent is FlyoutPage flyoutPage)
          {
             flyoutPage.IsPresented = true;
          }

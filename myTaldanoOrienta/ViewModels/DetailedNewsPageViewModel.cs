@@ -114,8 +114,7 @@ namespace myTaldanoOrienta.ViewModels
                     {
                         if (await HandleException(response.Status.Exception))
                         {
-                            var secondResponse = await MakeRequestAsync(request);
-                            return secondResponse;
+                            return await MakeRequestAsync(request);
                         }
                     }
 

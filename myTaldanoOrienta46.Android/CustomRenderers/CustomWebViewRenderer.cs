@@ -28,11 +28,8 @@ namespace myTaldanoOrienta.Droid.CustomRenderers
 
             if (e.NewElement is CustomWebView view)
             {
-                if (view != null)
-                {
-                    Control.SetWebViewClient(new CustomWebViewClient(view));
-                    Control.SetWebChromeClient(new CustomWebViewChromeClient());
-                }
+                Control.SetWebViewClient(new CustomWebViewClient(view));
+                Control.SetWebChromeClient(new CustomWebViewChromeClient());
             }
         }
     }
